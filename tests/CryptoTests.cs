@@ -8,17 +8,10 @@ namespace Tests
     {
         const string Guid = "6B29FC40-CA47-1067-B31D-00DD010662DA";
 
-        static string NewFolder()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         [Fact]
         public void IsValidRefusesEmptyFieldsAndEveryKey()
         {
-            string dir = NewFolder();
+            string dir = Programs.NewFolder();
             Crypto.ICrypto crypto = new Crypto.Crypto();
             Assert.Equal("verify fail.", crypto.IsValid(" ", "pubkey", Guid, dir));
             Assert.Equal("verify fail.", crypto.IsValid("ABCD-EFGH-IJKL-T030", "", Guid, dir));
@@ -30,7 +23,7 @@ namespace Tests
         [Fact]
         public void StoredLicenceIsReadBackAndItsSignatureChecked()
         {
-            string dir = NewFolder();
+            string dir = Programs.NewFolder();
             Crypto.Crypto.LicensePath = dir;
             const string license = "ABCD-EFGH-IJKL-T030";
             DateTime active = DateTime.Now.AddDays(-3);
@@ -53,7 +46,7 @@ namespace Tests
         [Fact]
         public void WithoutStoredFilesTheLicenceIsEmpty()
         {
-            Crypto.Crypto.LicensePath = NewFolder();
+            Crypto.Crypto.LicensePath = Programs.NewFolder();
             Crypto.Crypto.LicenseInfo info = Crypto.Crypto.GetLicenseFromComputer(Guid);
             Assert.Equal("", info.License);
             Assert.Equal(new DateTime(2001, 12, 24), info.ActiveDate);

@@ -41,10 +41,12 @@ namespace DataBase
             // Any joined row means at least one address still points at this country.
             if (a.HasRows)
             {
+                a.Close();
                 this.conection.Close();
                 return true;
             }
 
+            a.Close();
             this.conection.Close();
 
             return false;

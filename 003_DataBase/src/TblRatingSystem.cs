@@ -10,6 +10,10 @@ namespace DataBase
     public class TblRatingSystem
     {
         SQLiteConnection c;
+        static TblRatingSystem()
+        {
+            SQLiteFunction.RegisterFunction(typeof(MySequence));
+        }
         public TblRatingSystem(SQLiteConnection c1)
         {
             if(c1.State == ConnectionState.Open)

@@ -14,6 +14,13 @@ namespace DataBase
         protected string key;					// key feltets navn
         protected SQLiteConnection conection;
 
+        // MYSEQUENCE is registered before any subclass runs a query, whatever the caller loaded or
+        // opened first.
+        static TblSuperTable()
+        {
+            SQLiteFunction.RegisterFunction(typeof(MySequence));
+        }
+
         /// <summary>
         /// Returns the key of the last row the unordered SELECT yields, taken as the newest
         /// insert's id; -1 if the table is empty.
