@@ -114,8 +114,7 @@ namespace DataBase
             return false;
         }
         /// <summary>
-        /// Stored names are lowercased but the given name is not, so a match needs the caller to
-        /// pass a lowercase name.
+        /// Both sides are lowercased, so a name that differs only in case counts as taken.
         /// </summary>
         public bool CheckExistSupType(string name, long typeid)
         {
@@ -130,7 +129,7 @@ namespace DataBase
             {
                 // Column 1 is Name, following the TypeID, Name order that SelectEdit reads.
                 exist = dt.Rows[i][1].ToString().ToLower();
-                if (exist == name)
+                if (exist == name.ToLower())
                     return true;
             }
 
@@ -147,7 +146,7 @@ namespace DataBase
             try
             {
                 connection.Open();
-                string query = "SELECT * FROM TblProdType WHERE Name=@name";
+                string query = "SELECT * FROM TblSupType WHERE Name=@name";
                 SQLiteCommand command = new SQLiteCommand(query, connection);
                 command.Parameters.AddWithValue("@name", name);
                 SQLiteDataAdapter adap = new SQLiteDataAdapter(command);

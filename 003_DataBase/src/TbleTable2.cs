@@ -245,11 +245,10 @@ namespace DataBase
         /// </summary>
         public override long Insert(string prodsubtype, long prodtypeID)
         {
-            if (!isExisted(prodsubtype))
+            // Every producer type has its own "Any", so "Any" skips the name check; a type that
+            // already has one gets its existing key back.
+            if ((prodsubtype == "Any") || !isExisted(prodsubtype))
             {
-                // With "Any" rejected whenever any type already has one, this branch returns an
-                // existing key only if isExisted missed it; otherwise the second type's "Any" is
-                // refused with -1.
                 if ((prodsubtype == "Any") && HasAny(prodtypeID))
                 {
                     return AnyKey(prodtypeID);
