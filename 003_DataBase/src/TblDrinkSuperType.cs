@@ -4,8 +4,8 @@ using System.Data.SQLite;
 namespace DataBase
 {
     /// <summary>
-    /// These methods build commands but never execute them, and always return true. Calling them
-    /// changes nothing in the database.
+    /// Drink super types, the DrinkSuperTypeID that drink types, packings and drinks carry; each
+    /// method opens the connection, executes its command, closes it and returns true.
     /// </summary>
     public class TblDrinkSuperType
     {
@@ -19,20 +19,30 @@ namespace DataBase
 
         public bool Insert(string name)
         {
-            // The name goes into the SQL unquoted, so this text is not a valid literal for
-            // ordinary names.
-            SQLiteCommand comUpdate2 = new SQLiteCommand("INSERT INTO TblDrinkSuperType (Name) VALUES (" + name + ")", c);
-            
+            c.Open();
+            SQLiteCommand comUpdate2 = new SQLiteCommand("INSERT INTO TblDrinkSuperType (Name) VALUES (@name)", c);
+            comUpdate2.Parameters.AddWithValue("@name", name);
+            comUpdate2.ExecuteScalar();
+            c.Close();
             return true;
         }
         public bool Update(string name, long drinksupertypeID)
         {
-            SQLiteCommand comUpdate2 = new SQLiteCommand("UPDATE TblDrinkSuperType SET Name = " + name + " WHERE DrinkSuperTypeID = " + drinksupertypeID, c);
+            c.Open();
+            SQLiteCommand comUpdate2 = new SQLiteCommand("UPDATE TblDrinkSuperType SET Name = @name WHERE DrinkSuperTypeID = @id", c);
+            comUpdate2.Parameters.AddWithValue("@name", name);
+            comUpdate2.Parameters.AddWithValue("@id", drinksupertypeID);
+            comUpdate2.ExecuteScalar();
+            c.Close();
             return true;
         }
         public bool Delete(long key)
         {
-            SQLiteCommand comUpdate2 = new SQLiteCommand("DELETE FROM TblDrinkSuperType WHERE ", c);
+            c.Open();
+            SQLiteCommand comUpdate2 = new SQLiteCommand("DELETE FROM TblDrinkSuperType WHERE DrinkSuperTypeID = @id", c);
+            comUpdate2.Parameters.AddWithValue("@id", key);
+            comUpdate2.ExecuteScalar();
+            c.Close();
             return true;
         }
     }
