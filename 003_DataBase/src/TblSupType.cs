@@ -31,8 +31,8 @@ namespace DataBase
         }
         public override long Insert(string name)
         {
-            // The duplicate test here is exact and case-sensitive, unlike Update, which lowercases
-            // stored names.
+            // The duplicate test here is exact and case-sensitive, unlike Update, which ignores
+            // case.
             if (!isExisted(name))
             {
                 conection.Open();
