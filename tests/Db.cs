@@ -29,9 +29,9 @@ namespace Tests
             return value;
         }
 
-        public static long Count(SQLiteConnection connection, string sql)
+        public static long Count(SQLiteConnection connection, string tableAndCondition)
         {
-            return (long)Scalar(connection, "SELECT COUNT(*) FROM " + sql);
+            return (long)Scalar(connection, "SELECT COUNT(*) FROM " + tableAndCondition);
         }
 
         public static string[] Column(DataTable table, string column)
