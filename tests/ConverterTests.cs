@@ -8,24 +8,27 @@ namespace Tests
     public class ConverterTests
     {
         // Runs the converter in a fresh folder whose Config/config.xml holds the given bytes, if any.
-        static string Convert(byte[] config)
+        static string Convert(byte[] config, string locale = null)
         {
             string dir = Programs.NewFolder();
             Directory.CreateDirectory(Path.Combine(dir, "Config"));
             if (config != null)
                 File.WriteAllBytes(Path.Combine(dir, "Config", "config.xml"), config);
-            Programs.Run("ConfigConfiguration.exe", "", dir);
+            Programs.Run("ConfigConfiguration.exe", "", dir, locale);
             return Path.Combine(dir, "Config");
         }
 
-        [Fact]
-        public void Windows1252FileBecomesUtf8WithBomAndTheOriginalIsKept()
+        // The file is read in the ANSI code page of the machine's locale.
+        [Theory]
+        [InlineData("en_US.UTF-8", 1252, "<a>café naïve</a>")]
+        [InlineData("ru_RU.UTF-8", 1251, "<a>привет</a>")]
+        public void AnsiFileBecomesUtf8WithBomAndTheOriginalIsKept(string locale, int codepage, string text)
         {
-            byte[] ansi = Encoding.GetEncoding(1252).GetBytes("<a>café naïve</a>");
-            string config = Convert(ansi);
+            byte[] ansi = Encoding.GetEncoding(codepage).GetBytes(text);
+            string config = Convert(ansi, locale);
             byte[] converted = File.ReadAllBytes(Path.Combine(config, "config.xml"));
             Assert.Equal(new byte[] { 0xEF, 0xBB, 0xBF }, converted.Take(3));
-            Assert.Equal("<a>café naïve</a>", Encoding.UTF8.GetString(converted, 3, converted.Length - 3));
+            Assert.Equal(text, Encoding.UTF8.GetString(converted, 3, converted.Length - 3));
             Assert.Equal(ansi, File.ReadAllBytes(Path.Combine(config, "ansiconfig.xml")));
         }
 

@@ -17,7 +17,7 @@ namespace Tests
             return dir;
         }
 
-        public static string Run(string exe, string arguments, string dir)
+        public static string Run(string exe, string arguments, string dir, string locale = null)
         {
             var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe) + "\" " + arguments)
             {
@@ -27,6 +27,8 @@ namespace Tests
                 RedirectStandardError = true
             };
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            if (locale != null)
+                start.EnvironmentVariables["LC_ALL"] = locale;
             using (Process p = Process.Start(start))
             {
                 string output = p.StandardOutput.ReadToEnd();

@@ -79,9 +79,9 @@ namespace ConfigConfiguration
 
                     newContents = objReader.ReadToEnd();
 
-                    // The text is re-encoded as code page 1252 bytes, and those bytes are then
-                    // read as the installed ANSI code page.
-                    bytes = Encoding.GetEncoding(DefaultWindow).GetBytes(newContents);
+                    // The text is re-encoded in the installed ANSI code page it was read in, and
+                    // those bytes are converted to UTF-8.
+                    bytes = Encoding.GetEncoding(codepage).GetBytes(newContents);
                     uc_bytes = Encoding.Convert(Encoding.GetEncoding(codepage), Encoding.UTF8, bytes);
                     objWriter.Write(Encoding.UTF8.GetString(uc_bytes));
                     objReader.Close();
@@ -92,10 +92,11 @@ namespace ConfigConfiguration
                     return;
                 }
             }
-            catch
+            catch (Exception e)
             {
-                // Every error is swallowed, so a failure after the move can leave only the renamed
-                // copy.
+                // Every error is reported on standard error; a failure after the move can leave
+                // only the renamed copy.
+                Console.Error.WriteLine(e.Message);
                 return;
             }
         }
