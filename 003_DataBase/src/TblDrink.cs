@@ -51,12 +51,13 @@ namespace DataBase
         /// 
         public long Insert(float alcohol, long superdrinkID, long prodYear, long age, long drinkafter, long drinkbefore, decimal pricenow, string location, string note, long superdrinkinfo)
         {
-            // Numeric values go straight into the SQL text while Alcohol, Location and Note are
-            // parameters.
+            // Whole numbers go straight into the SQL text while Alcohol, PriceNow, Location and
+            // Note are parameters.
             conection.Open();
             SQLiteCommand insertcommand = new SQLiteCommand("INSERT INTO TblDrink (Alcohol, SuperDrinkID, ProdYear, Age, DrinkAfter, DrinkBefore, PriceNow, Location, Note, SuperDrinkInf) VALUES ("
-                + "@alcohol , " + superdrinkID + "," + prodYear + " ," + age + " ," + drinkafter + " ," + drinkbefore + " ," + pricenow + " ,@location ,@note , " + superdrinkinfo + ")",conection);
+                + "@alcohol , " + superdrinkID + "," + prodYear + " ," + age + " ," + drinkafter + " ," + drinkbefore + " ,@pricenow ,@location ,@note , " + superdrinkinfo + ")",conection);
             insertcommand.Parameters.AddWithValue("@alcohol", alcohol);
+            insertcommand.Parameters.AddWithValue("@pricenow", pricenow);
             insertcommand.Parameters.AddWithValue("@location", location);
             insertcommand.Parameters.AddWithValue("@note", note);
             insertcommand.ExecuteScalar();
@@ -86,7 +87,8 @@ namespace DataBase
             // value is whatever the column defaults to.
             conection.Open();
             SQLiteCommand insertcommand = new SQLiteCommand("INSERT INTO TblDrink (SuperDrinkID, ProdYear, Age, DrinkAfter, DrinkBefore, PriceNow, Location, Note, SuperDrinkInf) VALUES ("
-                + superdrinkID + "," + prodYear + " ," + age + " ," + drinkafter + " ," + drinkbefore + " ," + pricenow + " ,@location ,@note , " + superdrinkinfo + ")", conection);
+                + superdrinkID + "," + prodYear + " ," + age + " ," + drinkafter + " ," + drinkbefore + " ,@pricenow ,@location ,@note , " + superdrinkinfo + ")", conection);
+            insertcommand.Parameters.AddWithValue("@pricenow", pricenow);
             insertcommand.Parameters.AddWithValue("@location", location);
             insertcommand.Parameters.AddWithValue("@note", note);
             insertcommand.ExecuteScalar();
@@ -102,8 +104,9 @@ namespace DataBase
             // culture is swapped for a point, e.g. "12,5" becomes "12.5".
             string alco = alcohol.ToString().Replace(',', '.');
             SQLiteCommand update = new SQLiteCommand("UPDATE TblDrink SET Alcohol = '" + alco + "', SuperDrinkID = " + superdrinkID + ", ProdYear = " + prodYear + 
-                ", Age = " + age + ", DrinkAfter = " + drinkafter + ", DrinkBefore = " + drinkbefore + ", PriceNow = " + pricenow +
+                ", Age = " + age + ", DrinkAfter = " + drinkafter + ", DrinkBefore = " + drinkbefore + ", PriceNow = @pricenow" +
                 ", Location = @location, Note = @note, SuperDrinkInf =" + superdrinkinfo + " WHERE DrinkID =" + drinkID, conection);
+            update.Parameters.AddWithValue("@pricenow", pricenow);
             update.Parameters.AddWithValue("@location", location);
             update.Parameters.AddWithValue("@note", note);
             update.ExecuteScalar();
@@ -135,8 +138,9 @@ namespace DataBase
         {
             conection.Open();
             SQLiteCommand update = new SQLiteCommand("UPDATE TblDrink SET Alcohol = null, SuperDrinkID = " + superdrinkID + ", ProdYear = " + prodYear +
-                ", Age = " + age + ", DrinkAfter = " + drinkafter + ", DrinkBefore = " + drinkbefore + ", PriceNow = " + pricenow +
+                ", Age = " + age + ", DrinkAfter = " + drinkafter + ", DrinkBefore = " + drinkbefore + ", PriceNow = @pricenow" +
                 ", Location = @location, Note = @note, SuperDrinkInf =" + superdrinkinfo + " WHERE DrinkID =" + drinkID, conection);
+            update.Parameters.AddWithValue("@pricenow", pricenow);
             update.Parameters.AddWithValue("@location", location);
             update.Parameters.AddWithValue("@note", note);
             update.ExecuteScalar();
