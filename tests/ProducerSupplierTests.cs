@@ -53,6 +53,7 @@ namespace Tests
             Assert.True(anyBeer > subTypes.AnyKey(wine));
             Assert.Equal(anyBeer, subTypes.Insert("Any", beer));
             Assert.Equal(beer, TblProdType.GetProdTypeIdByName("Beer", connection));
+            Assert.Equal(beer, TblProdType.GetProdTypeIdByName("beer", connection));
             long cider = TblProdType.GetProdTypeIdByName("Cider", connection);
             Assert.Equal(new[] { "Beer", "Cider", "Wine" }, Db.Column(types.SelectEdit(), "ProdType"));
             Assert.True(subTypes.AnyKey(cider) > 0);

@@ -270,8 +270,8 @@ namespace DataBase
 
 
         /// <summary>
-        /// Looks the name up with an exact, case-sensitive match and inserts it when missing; any
-        /// exception yields 0, the same value Insert returns for a duplicate.
+        /// Looks the name up ignoring case, as Insert's duplicate test does, and inserts it when
+        /// missing; any exception yields 0, the same value Insert returns for a duplicate.
         /// </summary>
         public static long GetProdTypeIdByName(string prodType,SQLiteConnection connection)
         {
@@ -283,7 +283,7 @@ namespace DataBase
                     connection.Close();
                 }
                 connection.Open();
-                string sql = "SELECT * FROM TblProdType WHERE prodType=@prodType";
+                string sql = "SELECT * FROM TblProdType WHERE prodType=@prodType COLLATE NOCASE";
 
                 SQLiteDataAdapter adp = new SQLiteDataAdapter(sql, connection);
                 adp.SelectCommand.Parameters.AddWithValue("@prodType", prodType);
