@@ -34,6 +34,8 @@ namespace Tests
             Assert.False(types.Update("white", red));
             Assert.True(types.Update("Rosé", 2, red));
             Assert.Equal(new[] { "Lager", "Rosé" }, Db.Column(types.SelectEdit(2), "Name"));
+            Assert.True(types.Update("Rosé", 1, red));
+            Assert.Equal(new[] { "Rosé", "White" }, Db.Column(types.SelectEdit(1), "Name"));
 
             Assert.False(types.Reference(red));
             new TblSuperDrink(connection).Insert(red, "Tavel", "", 2);

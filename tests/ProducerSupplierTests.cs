@@ -67,7 +67,8 @@ namespace Tests
             var subTypes = new TblProdSubType(connection);
             long wine = types.Insert("Wine");
             long beer = types.Insert("Beer");
-            long ale = subTypes.Insert("Ale", beer);
+            long ale = subTypes.Insert("Ale", wine);
+            Assert.True(subTypes.Update("Ale", beer, ale));
             Assert.Equal(-1, subTypes.Insert("ale", wine));
             Assert.False(types.Delete(0));
             Assert.False(types.Delete(wine));

@@ -42,9 +42,8 @@ namespace DataBase
         }
         public bool Update(string name,long drinksupertype, long drinktypeID)
         {
-            // The check covers the row being edited too, so saving a type under its unchanged name
-            // returns false.
-            if (!isExisted(name))
+            // The row being edited is left out of the check, so a type keeps its own name.
+            if (!isExisted(name, drinktypeID))
             {
                 conection.Open();
                 SQLiteCommand com = new SQLiteCommand("UPDATE TblDrinkType SET Name = @name"
@@ -93,14 +92,16 @@ namespace DataBase
 
         }
         /// <summary>
-        /// Both sides are lowercased, so "Red" and "red" count as the same name.
+        /// Both sides are lowercased, so "Red" and "red" count as the same name. The row whose key
+        /// is drinktypeID, if one is given, is not compared.
         /// </summary>
-        public bool isExisted(string name)
+        public bool isExisted(string name, long? drinktypeID = null)
         {
             name = name.ToLower();
-            string found = "SELECT name FROM TblDrinkType";
+            string found = "SELECT name FROM TblDrinkType WHERE DrinkTypeID IS NOT @drinktypeID";
 
             SQLiteDataAdapter adap = new SQLiteDataAdapter(found, conection);
+            adap.SelectCommand.Parameters.AddWithValue("@drinktypeID", drinktypeID);
             DataTable dt = new DataTable();
             adap.Fill(dt);
             string exist = "";

@@ -268,7 +268,8 @@ namespace DataBase
 
         public bool Update(string prodsubtype, long prodtypeID, long prodsubtypeID)
         {
-            if (!isExisted(prodsubtype))
+            // The row being edited is left out of the check, so a sub-type keeps its own name.
+            if (!isExisted(prodsubtype, prodsubtypeID))
             {
                 conection.Open();
                 SQLiteCommand command = new SQLiteCommand("UPDATE TblProdSubType SET ProdTypeID = " + prodtypeID + ", ProdSubType = @prodsubtype WHERE ProdSubTypeID = " + prodsubtypeID, conection);
@@ -294,13 +295,15 @@ namespace DataBase
             return false;
         }
 
-        public bool isExisted(string prodsubtype)
+        public bool isExisted(string prodsubtype, long? prodsubtypeID = null)
         {
             // Throws on a null name, unlike the other isExisted methods which treat null as new.
+            // The row whose key is prodsubtypeID, if one is given, is not compared.
             prodsubtype = prodsubtype.ToLower();
-            string sql = "SELECT ProdSubType FROM TblProdSubType order by ProdSubType COLLATE MYSEQUENCE ASC";
+            string sql = "SELECT ProdSubType FROM TblProdSubType WHERE ProdSubTypeID IS NOT @prodsubtypeID order by ProdSubType COLLATE MYSEQUENCE ASC";
 
             SQLiteDataAdapter adp = new SQLiteDataAdapter(sql, conection);
+            adp.SelectCommand.Parameters.AddWithValue("@prodsubtypeID", prodsubtypeID);
 
             DataTable dd = new DataTable();
 
