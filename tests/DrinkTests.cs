@@ -170,6 +170,9 @@ namespace Tests
             Assert.Null(ratings.getRatingById(9));
             Assert.True(ratings.Update(1, 95, "2026-03-03", "better", 1, "A+", 1));
             Assert.Equal(95L, ratings.getRatingById(1)["Rating"]);
+            // A failed update leaves the connection usable.
+            Db.Scalar(connection, "CREATE TRIGGER refuse BEFORE UPDATE ON TblDrinkRating BEGIN SELECT RAISE(ABORT, 'refused'); END");
+            Assert.False(ratings.Update(1, 99, "2026-04-04", "", 1, "A", 1));
             Assert.True(ratings.Delete(1));
             Assert.True(ratings.DeleteByDrink(1));
             Assert.Equal(3L, Db.Scalar(connection, "SELECT RatingID FROM TblDrinkRating"));

@@ -61,6 +61,7 @@ namespace DataBase
             }
             catch (Exception e)
             {
+                c.Close();
                 return false;
             }  
 

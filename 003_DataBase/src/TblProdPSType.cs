@@ -107,6 +107,7 @@ namespace DataBase
                 }
                 catch (Exception ex)
                 {
+                    conection.Close();
                     return false;
                 }
 

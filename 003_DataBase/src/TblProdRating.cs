@@ -38,8 +38,8 @@ namespace DataBase
             return false;
         }
         /// <summary>
-        /// Closes first in case a previous call left the connection open. Any failure returns
-        /// false, and in that case the connection may stay open.
+        /// Closes first in case a previous call left the connection open. Any failure closes it
+        /// and returns false.
         /// </summary>
         public bool Update(long prodsuppID, long rating, long ratingsysID, string ratingdate, string note, long prodratingID)
         {
@@ -60,6 +60,7 @@ namespace DataBase
             }
             catch (Exception exc)
             {
+                c.Close();
                 return false;
             }
           

@@ -72,8 +72,7 @@ namespace DataBase
                               long alsosupp, long prodsuppID, long active, string note)
         {
 
-            // Any failure returns false. On that path the connection is not closed, so the next
-            // method's Open may throw.
+            // Any failure closes the connection and returns false.
             try
             {
                 if (this.conection.State == ConnectionState.Open)
@@ -99,6 +98,7 @@ namespace DataBase
             }
             catch (Exception)
             {
+                this.conection.Close();
                 return false;
             }
 

@@ -106,6 +106,7 @@ namespace DataBase
                     }
                     catch (Exception e)
                     {
+                        conection.Close();
                         return false;
                     }
                 }

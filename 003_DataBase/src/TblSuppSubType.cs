@@ -123,6 +123,7 @@ namespace DataBase
                    }
                    catch (Exception exc)
                    {
+                       conection.Close();
                        return false;
                    }
                    return true;               
