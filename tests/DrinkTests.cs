@@ -79,24 +79,21 @@ namespace Tests
             var drinks = new TblDrink(connection);
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("da-DK");
-            long strong, plain;
-            double[] inserted;
             try
             {
-                strong = drinks.Insert(13.5f, 1, 2020, 5, 2024, 2030, 120.5m, "cellar", "", 0);
-                plain = drinks.Insert(1, 2019, 6, 2023, 2029, 80.25m, "shelf", "", 0);
-                inserted = new[] { (double)Db.Scalar(connection, "SELECT PriceNow FROM TblDrink WHERE DrinkID = " + strong),
-                    (double)Db.Scalar(connection, "SELECT PriceNow FROM TblDrink WHERE DrinkID = " + plain) };
+                long strong = drinks.Insert(13.5f, 1, 2020, 5, 2024, 2030, 120.5m, "cellar", "", 0);
+                long plain = drinks.Insert(1, 2019, 6, 2023, 2029, 80.25m, "shelf", "", 0);
+                Assert.Equal(120.5, Db.Scalar(connection, "SELECT PriceNow FROM TblDrink WHERE DrinkID = " + strong));
+                Assert.Equal(80.25, Db.Scalar(connection, "SELECT PriceNow FROM TblDrink WHERE DrinkID = " + plain));
                 drinks.Update(14.5f, 1, 2021, 4, 2025, 2031, 130.75m, "rack", "", 0, strong);
                 drinks.Update(1, 2019, 6, 2023, 2029, 90.5m, "shelf", "", 0, plain);
+                Assert.Equal(130.75, Db.Scalar(connection, "SELECT PriceNow FROM TblDrink WHERE DrinkID = " + strong));
+                Assert.Equal(90.5, Db.Scalar(connection, "SELECT PriceNow FROM TblDrink WHERE DrinkID = " + plain));
             }
             finally
             {
                 Thread.CurrentThread.CurrentCulture = culture;
             }
-            Assert.Equal(new[] { 120.5, 80.25 }, inserted);
-            Assert.Equal(130.75, Db.Scalar(connection, "SELECT PriceNow FROM TblDrink WHERE DrinkID = " + strong));
-            Assert.Equal(90.5, Db.Scalar(connection, "SELECT PriceNow FROM TblDrink WHERE DrinkID = " + plain));
         }
 
         [Fact]
