@@ -60,11 +60,9 @@ namespace ConfigConfiguration
                     string newContents = "";
                     byte[] bytes;
                     byte[] uc_bytes;
-                    int DefaultWindow = 1252;
-                    int codepage = 0;
-                    codepage = CultureInfo.InstalledUICulture.TextInfo.ANSICodePage;
+                    int codepage = CultureInfo.InstalledUICulture.TextInfo.ANSICodePage;
                     string dir = Directory.GetCurrentDirectory();
-                    string regehr_file = dir + "\\Config\\" + filename;
+                    string config_file = dir + "\\Config\\" + filename;
                     string ansi_file = dir + "\\Config\\ansi" + filename;
                     // File.Move throws if the destination exists, so an earlier "ansi" copy is
                     // deleted first and only the newest original is kept.
@@ -72,10 +70,10 @@ namespace ConfigConfiguration
                     {
                         File.Delete(ansi_file);
                     }
-                    File.Move(regehr_file, ansi_file);
+                    File.Move(config_file, ansi_file);
                     // The true flag lets a byte-order mark override the code page while reading.
                     StreamReader objReader = new StreamReader(ansi_file, Encoding.GetEncoding(codepage), true);
-                    StreamWriter objWriter = new StreamWriter(regehr_file, false, Encoding.UTF8);
+                    StreamWriter objWriter = new StreamWriter(config_file, false, Encoding.UTF8);
 
                     newContents = objReader.ReadToEnd();
 
