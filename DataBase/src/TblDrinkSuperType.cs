@@ -20,28 +20,28 @@ namespace DataBase
         public bool Insert(string name)
         {
             c.Open();
-            SQLiteCommand comUpdate2 = new SQLiteCommand("INSERT INTO TblDrinkSuperType (Name) VALUES (@name)", c);
-            comUpdate2.Parameters.AddWithValue("@name", name);
-            comUpdate2.ExecuteScalar();
+            SQLiteCommand command = new SQLiteCommand("INSERT INTO TblDrinkSuperType (Name) VALUES (@name)", c);
+            command.Parameters.AddWithValue("@name", name);
+            command.ExecuteScalar();
             c.Close();
             return true;
         }
         public bool Update(string name, long drinksupertypeID)
         {
             c.Open();
-            SQLiteCommand comUpdate2 = new SQLiteCommand("UPDATE TblDrinkSuperType SET Name = @name WHERE DrinkSuperTypeID = @id", c);
-            comUpdate2.Parameters.AddWithValue("@name", name);
-            comUpdate2.Parameters.AddWithValue("@id", drinksupertypeID);
-            comUpdate2.ExecuteScalar();
+            SQLiteCommand command = new SQLiteCommand("UPDATE TblDrinkSuperType SET Name = @name WHERE DrinkSuperTypeID = @id", c);
+            command.Parameters.AddWithValue("@name", name);
+            command.Parameters.AddWithValue("@id", drinksupertypeID);
+            command.ExecuteScalar();
             c.Close();
             return true;
         }
         public bool Delete(long key)
         {
             c.Open();
-            SQLiteCommand comUpdate2 = new SQLiteCommand("DELETE FROM TblDrinkSuperType WHERE DrinkSuperTypeID = @id", c);
-            comUpdate2.Parameters.AddWithValue("@id", key);
-            comUpdate2.ExecuteScalar();
+            SQLiteCommand command = new SQLiteCommand("DELETE FROM TblDrinkSuperType WHERE DrinkSuperTypeID = @id", c);
+            command.Parameters.AddWithValue("@id", key);
+            command.ExecuteScalar();
             c.Close();
             return true;
         }

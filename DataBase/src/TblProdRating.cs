@@ -28,10 +28,10 @@ namespace DataBase
             if (!isExisted(prodsuppID, ratingsysID, rating))
             {
                 c.Open();
-                SQLiteCommand comUpdate2 = new SQLiteCommand("INSERT INTO TblProdRating (ProdSuppID, Rating, RatingSysID, RatingDate, Note) VALUES (" + prodsuppID + " , " + rating + ", " + ratingsysID + ", @ratingdate, @note )", c);
-                comUpdate2.Parameters.AddWithValue("@ratingdate", ratingdate);
-                comUpdate2.Parameters.AddWithValue("@note", note);
-                comUpdate2.ExecuteScalar();
+                SQLiteCommand command = new SQLiteCommand("INSERT INTO TblProdRating (ProdSuppID, Rating, RatingSysID, RatingDate, Note) VALUES (" + prodsuppID + " , " + rating + ", " + ratingsysID + ", @ratingdate, @note )", c);
+                command.Parameters.AddWithValue("@ratingdate", ratingdate);
+                command.Parameters.AddWithValue("@note", note);
+                command.ExecuteScalar();
                 c.Close();
                 return true;
             }
@@ -49,12 +49,12 @@ namespace DataBase
                 if (c.State == ConnectionState.Open)
                     c.Close();
                 c.Open();
-                SQLiteCommand comUpdate2 = new SQLiteCommand("UPDATE TblProdRating SET ProdSuppID = "+ prodsuppID + ", Rating = " 
+                SQLiteCommand command = new SQLiteCommand("UPDATE TblProdRating SET ProdSuppID = "+ prodsuppID + ", Rating = " 
                     + rating  + ", RatingSysID = " + ratingsysID + ", RatingDate = @ratingdate"
                     + ", Note = @note WHERE ProdRatingID = " + prodratingID, c);
-                comUpdate2.Parameters.AddWithValue("@ratingdate", ratingdate);
-                comUpdate2.Parameters.AddWithValue("@note", note);
-                comUpdate2.ExecuteScalar();
+                command.Parameters.AddWithValue("@ratingdate", ratingdate);
+                command.Parameters.AddWithValue("@note", note);
+                command.ExecuteScalar();
                 c.Close();
                 return true;
             }
@@ -72,8 +72,8 @@ namespace DataBase
         public bool DeleteByProdSupp(long key)
         {
             c.Open();
-            SQLiteCommand comUpdate2 = new SQLiteCommand("DELETE FROM TblProdRating WHERE ProdSuppID = " + key, c);
-            comUpdate2.ExecuteScalar();
+            SQLiteCommand command = new SQLiteCommand("DELETE FROM TblProdRating WHERE ProdSuppID = " + key, c);
+            command.ExecuteScalar();
             c.Close();
             return true;
         }
@@ -86,8 +86,8 @@ namespace DataBase
             try
             {
                 c.Open();
-                SQLiteCommand comUpdate2 = new SQLiteCommand("DELETE FROM TblProdRating WHERE ProdRatingID = " + rating, c);
-                comUpdate2.ExecuteScalar();
+                SQLiteCommand command = new SQLiteCommand("DELETE FROM TblProdRating WHERE ProdRatingID = " + rating, c);
+                command.ExecuteScalar();
                 c.Close();
             }
             catch (Exception exc)

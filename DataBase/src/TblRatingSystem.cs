@@ -30,11 +30,11 @@ namespace DataBase
             if (!isExisted(name))
             {
                 c.Open();
-                SQLiteCommand comUpdate2 = new SQLiteCommand("INSERT INTO TblRatingSystem (Name, MinValue, MaxValue, RatingChar) VALUES ( @name,"
+                SQLiteCommand command = new SQLiteCommand("INSERT INTO TblRatingSystem (Name, MinValue, MaxValue, RatingChar) VALUES ( @name,"
                     + minvalue + " ," + maxvalue + " , @ratingchar )", c);
-                comUpdate2.Parameters.AddWithValue("@name", name);
-                comUpdate2.Parameters.AddWithValue("@ratingchar", ratingchar);
-                comUpdate2.ExecuteScalar();
+                command.Parameters.AddWithValue("@name", name);
+                command.Parameters.AddWithValue("@ratingchar", ratingchar);
+                command.ExecuteScalar();
                 c.Close();
                 return 1;
             }
@@ -46,11 +46,11 @@ namespace DataBase
         public bool Update(string name, long minvalue, long maxvalue, string ratingchar, long ratingsysID)
         {
             c.Open();
-            SQLiteCommand comUpdate2 = new SQLiteCommand("UPDATE TblRatingSystem SET Name = @name, MinValue = " + minvalue 
+            SQLiteCommand command = new SQLiteCommand("UPDATE TblRatingSystem SET Name = @name, MinValue = " + minvalue 
                 + ", MaxValue = " + maxvalue + ", RatingChar = @ratingchar WHERE RatingSysID = " + ratingsysID, c);
-            comUpdate2.Parameters.AddWithValue("@name", name);
-            comUpdate2.Parameters.AddWithValue("@ratingchar", ratingchar);
-            comUpdate2.ExecuteScalar();
+            command.Parameters.AddWithValue("@name", name);
+            command.Parameters.AddWithValue("@ratingchar", ratingchar);
+            command.ExecuteScalar();
             c.Close();
             return true;
         }
@@ -63,10 +63,10 @@ namespace DataBase
             if (!isExisted(name))
             {
                 c.Open();
-                SQLiteCommand comUpdate2 = new SQLiteCommand("UPDATE TblRatingSystem SET Name = @name ,MinValue = "
+                SQLiteCommand command = new SQLiteCommand("UPDATE TblRatingSystem SET Name = @name ,MinValue = "
                     + min + ", MaxValue = " + max + " WHERE RatingSysID = " + ratingsys , c);
-                comUpdate2.Parameters.AddWithValue("@name", name);
-                comUpdate2.ExecuteScalar();
+                command.Parameters.AddWithValue("@name", name);
+                command.ExecuteScalar();
                 c.Close();
                 return true;
             }
@@ -88,9 +88,9 @@ namespace DataBase
                             // The reader must be closed before another command runs on the same
                             // connection.
                             r.Close();
-                            SQLiteCommand comUpdate2 = new SQLiteCommand("UPDATE TblRatingSystem SET MinValue = "
+                            SQLiteCommand command = new SQLiteCommand("UPDATE TblRatingSystem SET MinValue = "
                                 + min + ", MaxValue = " + max+ " WHERE RatingSysID = " + ratingsys, c);
-                            comUpdate2.ExecuteScalar();
+                            command.ExecuteScalar();
                             c.Close();
                             return true;
                         }
@@ -117,12 +117,12 @@ namespace DataBase
         public bool Delete(long key)
         {
             c.Open();
-            SQLiteCommand comUpdate2 = new SQLiteCommand("DELETE FROM TblRatingSystem WHERE RatingSysID = " + key, c);
+            SQLiteCommand command = new SQLiteCommand("DELETE FROM TblRatingSystem WHERE RatingSysID = " + key, c);
             // Reference runs while this method holds the connection open, so HasInfo must cope
             // with an already open connection.
             if (!Reference(key))
             {
-                comUpdate2.ExecuteScalar();
+                command.ExecuteScalar();
                 c.Close();
                 return true;
             }

@@ -28,20 +28,20 @@ namespace DataBase
         {
             c.Open();
 
-            SQLiteCommand comUpdate2;
+            SQLiteCommand command;
             // Price, date and note are bound as parameters. The numeric IDs are concatenated
             // straight into the SQL.
             if (prodsuppID != -1) {
-                comUpdate2 = new SQLiteCommand("INSERT INTO TblStockItem (ProdSuppID, BoughtNo, Price, BuyDate, Note, DrinkID, DrinkPackID) VALUES ( "
+                command = new SQLiteCommand("INSERT INTO TblStockItem (ProdSuppID, BoughtNo, Price, BuyDate, Note, DrinkID, DrinkPackID) VALUES ( "
                           + prodsuppID + ", " + broughNo + ", @price, @buydate, @note, " + drinkID + "," + drinkpackID + " )", c);
             }
-            else  comUpdate2 = new SQLiteCommand("INSERT INTO TblStockItem (BoughtNo, Price, BuyDate, Note, DrinkID, DrinkPackID) VALUES ( "
+            else  command = new SQLiteCommand("INSERT INTO TblStockItem (BoughtNo, Price, BuyDate, Note, DrinkID, DrinkPackID) VALUES ( "
                           + broughNo + ", @price, @buydate, @note, " + drinkID + "," + drinkpackID + " )", c);
-            comUpdate2.Parameters.AddWithValue("@price", price);
-            comUpdate2.Parameters.AddWithValue("@buydate", buydate);
-            comUpdate2.Parameters.AddWithValue("@note", note);
+            command.Parameters.AddWithValue("@price", price);
+            command.Parameters.AddWithValue("@buydate", buydate);
+            command.Parameters.AddWithValue("@note", note);
             
-            comUpdate2.ExecuteScalar();
+            command.ExecuteScalar();
  
             c.Close();
 
@@ -54,29 +54,29 @@ namespace DataBase
         {
             c.Open();
 
-            SQLiteCommand comUpdate2;
+            SQLiteCommand command;
             
             if (prodsuppID != -1)
             {
-                comUpdate2 = new SQLiteCommand("UPDATE TblStockItem SET "
+                command = new SQLiteCommand("UPDATE TblStockItem SET "
                         + " ProdSuppID = " + prodsuppID + ", BoughtNo = " + broughNo + ", Price = @price"
                         + ", BuyDate = @buydate, Note = @note"
                         + ", DrinkID = " + drinkID + ", DrinkPackID = " + drinkpackID+  
                                     " WHERE StockID = " + stockID
                         , c);
             }
-            else comUpdate2 = new SQLiteCommand("UPDATE TblStockItem SET "
+            else command = new SQLiteCommand("UPDATE TblStockItem SET "
                         + " ProdSuppID = null, BoughtNo = " + broughNo + ", Price = @price"
                         + ", BuyDate = @buydate, Note = @note"
                         + ", DrinkID = " + drinkID + ", DrinkPackID = " + drinkpackID +   
                                     " WHERE StockID = " + stockID
                         , c);
-            comUpdate2.Parameters.AddWithValue("@price", price);
-            comUpdate2.Parameters.AddWithValue("@buydate", buydate);
-            comUpdate2.Parameters.AddWithValue("@note", note);
+            command.Parameters.AddWithValue("@price", price);
+            command.Parameters.AddWithValue("@buydate", buydate);
+            command.Parameters.AddWithValue("@note", note);
             try
             {
-                comUpdate2.ExecuteScalar();
+                command.ExecuteScalar();
 
             }
             catch (Exception exc)
@@ -181,16 +181,16 @@ namespace DataBase
 
                 c.Open();
 
-                SQLiteCommand comUpdate2;
+                SQLiteCommand command;
 
-                comUpdate2 = new SQLiteCommand("INSERT INTO TblStockItem (BoughtNo, Price, BuyDate, Note, DrinkID, DrinkPackID) VALUES ( "
+                command = new SQLiteCommand("INSERT INTO TblStockItem (BoughtNo, Price, BuyDate, Note, DrinkID, DrinkPackID) VALUES ( "
                               +  broughNo + ", @price, @buydate, @note, " + drinkID + "," + drinkpackID + " )", c);
-                comUpdate2.Parameters.AddWithValue("@price", price);
-                comUpdate2.Parameters.AddWithValue("@buydate", buydate);
-                comUpdate2.Parameters.AddWithValue("@note", note);
+                command.Parameters.AddWithValue("@price", price);
+                command.Parameters.AddWithValue("@buydate", buydate);
+                command.Parameters.AddWithValue("@note", note);
 
                 
-                    comUpdate2.ExecuteScalar();
+                    command.ExecuteScalar();
 
                     c.Close();
 

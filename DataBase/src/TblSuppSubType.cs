@@ -49,9 +49,9 @@ namespace DataBase
             if (!isExisted(name))
             {
                 conection.Open();
-                SQLiteCommand comUpdate2 = new SQLiteCommand("INSERT INTO TblSuppSubType (Name) VALUES (@name)", conection);
-                comUpdate2.Parameters.AddWithValue("@name", name);
-                comUpdate2.ExecuteScalar();
+                SQLiteCommand command = new SQLiteCommand("INSERT INTO TblSuppSubType (Name) VALUES (@name)", conection);
+                command.Parameters.AddWithValue("@name", name);
+                command.ExecuteScalar();
                 conection.Close();
                 // Identity is called after Close, so it must not depend on the insert's connection
                 // still being open.
@@ -70,9 +70,9 @@ namespace DataBase
             if (!CheckExistSupType(name,subtypeid))
             {
                 conection.Open();
-                SQLiteCommand comUpdate2 = new SQLiteCommand("UPDATE TblSuppSubType SET Name = @name WHERE SubTypeID = " + subtypeid, conection);
-                comUpdate2.Parameters.AddWithValue("@name", name);
-                comUpdate2.ExecuteScalar();
+                SQLiteCommand command = new SQLiteCommand("UPDATE TblSuppSubType SET Name = @name WHERE SubTypeID = " + subtypeid, conection);
+                command.Parameters.AddWithValue("@name", name);
+                command.ExecuteScalar();
                 conection.Close();
                 return true;
             }
