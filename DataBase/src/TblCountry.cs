@@ -188,12 +188,12 @@ namespace DataBase
             DataTable dt = new DataTable();
             ad.Fill(dt);
 
-            string companyname = "";
+            string countryname = "";
 
             for (int i = 0; i < dt.Rows.Count; i++)
             {
-                companyname = dt.Rows[i][0].ToString();
-                if (name == companyname) { return true; }
+                countryname = dt.Rows[i][0].ToString();
+                if (name == countryname) { return true; }
             }
 
             return false;

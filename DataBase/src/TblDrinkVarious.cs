@@ -68,10 +68,10 @@ namespace DataBase
             this.c.Close();
         }
 
-        private bool Contains(long superdrinkID, long foodmatch)
+        private bool Contains(long superdrinkID, long variousID)
         {
             SQLiteCommand comm = new SQLiteCommand("SELECT * FROM TblDrinkVarious WHERE " +
-                          "(SuperDrinkID = " + superdrinkID + ") AND (variousID = " + foodmatch + ")", c);
+                          "(SuperDrinkID = " + superdrinkID + ") AND (variousID = " + variousID + ")", c);
             SQLiteDataAdapter ad = new SQLiteDataAdapter(comm);
             DataTable dt = new DataTable();
             ad.Fill(dt);

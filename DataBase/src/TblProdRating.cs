@@ -78,15 +78,14 @@ namespace DataBase
             return true;
         }
         /// <summary>
-        /// The argument is a ProdRatingID, not a rating value. Errors are swallowed, so a caller
-        /// cannot tell whether the row went.
+        /// Errors are swallowed, so a caller cannot tell whether the row went.
         /// </summary>
-        public void Delete(long rating)
+        public void Delete(long prodratingID)
         {
             try
             {
                 c.Open();
-                SQLiteCommand command = new SQLiteCommand("DELETE FROM TblProdRating WHERE ProdRatingID = " + rating, c);
+                SQLiteCommand command = new SQLiteCommand("DELETE FROM TblProdRating WHERE ProdRatingID = " + prodratingID, c);
                 command.ExecuteScalar();
                 c.Close();
             }

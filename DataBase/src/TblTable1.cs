@@ -110,13 +110,13 @@ namespace DataBase
             DataTable dd = new DataTable();
 
             adp.Fill(dd);
-            string nameofpack = "";
+            string nameofvarious = "";
             // Linear scan of all names; a null name never matches, so null is treated as new.
             for (int i = 0; i < dd.Rows.Count; i++)
             {
 
-                nameofpack = dd.Rows[i][0].ToString().ToLower();
-                if (name != null && name.ToLower() == nameofpack)
+                nameofvarious = dd.Rows[i][0].ToString().ToLower();
+                if (name != null && name.ToLower() == nameofvarious)
                 {
                     return true;
                 }

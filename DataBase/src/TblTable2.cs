@@ -209,12 +209,12 @@ namespace DataBase
             DataTable dd = new DataTable();
 
             adp.Fill(dd);
-            string nameofpack = "";
+            string nameoffood = "";
             for (int i = 0; i < dd.Rows.Count; i++)
             {
 
-                nameofpack = dd.Rows[i][0].ToString();
-                if (name == nameofpack)
+                nameoffood = dd.Rows[i][0].ToString();
+                if (name == nameoffood)
                 {
                     return true;
                 }
