@@ -73,8 +73,7 @@ namespace DataBase
                 this.conection.Close();
                 // Identity is read only after the connection is closed, so it does not depend on
                 // this command's open state.
-                long countryID = this.Identity();
-                return countryID;
+                return this.Identity();
             }
             else
             {

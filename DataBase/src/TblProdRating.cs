@@ -104,7 +104,6 @@ namespace DataBase
             if (c.State == ConnectionState.Closed)
                 c.Open();
 
-            SQLiteCommand com = new SQLiteCommand(sql1, c);
             DataTable data = new DataTable();
              try
             {
@@ -133,7 +132,6 @@ namespace DataBase
             if (c.State == ConnectionState.Closed)
                 c.Open();
 
-            SQLiteCommand com = new SQLiteCommand(sql1, c);
             DataTable data = new DataTable();
             try
             {

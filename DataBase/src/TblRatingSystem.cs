@@ -163,7 +163,6 @@ namespace DataBase
             if (c.State == ConnectionState.Closed)
                 c.Open();
 
-            SQLiteCommand com = new SQLiteCommand(sql1, c);
             DataTable data = new DataTable();
             try
             {

@@ -42,8 +42,7 @@ namespace DataBase
                 conection.Close();
                 // Identity runs after the connection is closed; it reads the new key through the
                 // inherited helper.
-                long id=Identity();
-                return id;
+                return Identity();
             }
 
             // Zero means the name already exists and nothing was written.

@@ -79,8 +79,7 @@ namespace DataBase
 
         public virtual bool Delete(string name)
         {
-            bool delete = true;
-            return delete;
+            return true;
         }
         
 

@@ -55,8 +55,7 @@ namespace DataBase
                 conection.Close();
                 // Identity is called after Close, so it must not depend on the insert's connection
                 // still being open.
-                long key = Identity();
-                return key;
+                return Identity();
             }
             else
                 return 0;

@@ -354,12 +354,11 @@ namespace DataBase
         /// </summary>
         public bool DeleteByProdType(long key)
         {
-            bool delete = true;
             conection.Open();
             SQLiteCommand deletecommand = new SQLiteCommand("DELETE FROM " + tablename + " WHERE ProdTypeID = " + key, conection);
             deletecommand.ExecuteScalar();
             conection.Close();
-            return delete;
+            return true;
         }
 
         
