@@ -5,12 +5,12 @@ using System.Data.SQLite;
 
 namespace DataBase
 {
-    /*Abstrakt supertabel til opslagstabeller med morþagel og datagel*/
+    /*Abstrakt supertabel til opslagstabeller med mortabel og dattertabel*/
+    /// <summary>
+    /// Base for lookup tables whose rows belong to a parent key given as firstkey.
+    /// </summary>
     public abstract class TblTable2 : TblSuperTable
     {
-        /// <summary>
-        /// Base for lookup tables whose rows belong to a parent key given as firstkey.
-        /// </summary>
         public abstract long Insert(string value, long firstkey);
         public abstract DataTable SelectEdit(long firstkey);
     }
