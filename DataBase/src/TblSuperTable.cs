@@ -63,7 +63,7 @@ namespace DataBase
             // that leaves it closed.
             if (!Reference(key))
             {
-                if (conection.State.ToString() == "Closed")
+                if (conection.State == ConnectionState.Closed)
                 {
                     conection.Open();
                 }   

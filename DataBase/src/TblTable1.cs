@@ -36,7 +36,7 @@ namespace DataBase
             // key.
             if (!isExisted(name))
             {
-                if (conection.State.ToString() != "Open")
+                if (conection.State != ConnectionState.Open)
                 {
                     conection.Open();
                 }
