@@ -98,9 +98,9 @@ namespace DataBase
         public bool isExisted(string name, long? drinktypeID = null)
         {
             name = name.ToLower();
-            string found = "SELECT name FROM TblDrinkType WHERE DrinkTypeID IS NOT @drinktypeID";
+            string query = "SELECT name FROM TblDrinkType WHERE DrinkTypeID IS NOT @drinktypeID";
 
-            SQLiteDataAdapter adap = new SQLiteDataAdapter(found, conection);
+            SQLiteDataAdapter adap = new SQLiteDataAdapter(query, conection);
             adap.SelectCommand.Parameters.AddWithValue("@drinktypeID", drinktypeID);
             DataTable dt = new DataTable();
             adap.Fill(dt);

@@ -118,9 +118,9 @@ namespace DataBase
         /// </summary>
         public bool CheckExistSupType(string name, long typeid)
         {
-            string found = "SELECT * FROM TblSupType WHERE TypeID != " + typeid+" ORDER BY Name COLLATE MYSEQUENCE ASC";
+            string query = "SELECT * FROM TblSupType WHERE TypeID != " + typeid+" ORDER BY Name COLLATE MYSEQUENCE ASC";
 
-            SQLiteDataAdapter adap = new SQLiteDataAdapter(found, conection);
+            SQLiteDataAdapter adap = new SQLiteDataAdapter(query, conection);
             DataTable dt = new DataTable();
             adap.Fill(dt);
 
@@ -173,9 +173,9 @@ namespace DataBase
         /// </summary>
         public bool isExisted(string name)
         {
-            string found = "SELECT Name FROM TblSupType";
+            string query = "SELECT Name FROM TblSupType";
 
-            SQLiteDataAdapter adap = new SQLiteDataAdapter(found, conection);
+            SQLiteDataAdapter adap = new SQLiteDataAdapter(query, conection);
             DataTable dt = new DataTable();
             adap.Fill(dt);
             string exist = "";
